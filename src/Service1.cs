@@ -9,6 +9,8 @@ namespace RestTutorial
 {
     public class Service1 : IService1
     {
+        static readonly object fileLock = new object();
+
         [WebInvoke(Method = "PUT",
 ResponseFormat = WebMessageFormat.Json,
 UriTemplate = "update/")]
@@ -17,16 +19,22 @@ UriTemplate = "update/")]
             try
             {
                 // The whole file is loaded and saved again, so the new contact is appended after
-                // the existing ones.
-                XDocument doc = XDocument.Load(@"E:\Tutorial\details.xml");
-                // Only four children are written here; Location, Lati and Longi are left out.
-                XElement newEle = new XElement("Details",
-                            new XElement("Firstname", data.Firstname),
-                            new XElement("Lastname", data.Lastname),
-                            new XElement("Email", data.Email),
-                            new XElement("Mobile", data.Mobile));
-                doc.Element("DocumentElement").Add(newEle);
-                doc.Save(@"E:\Tutorial\details.xml");
+                // the existing ones; the lock keeps concurrent calls from losing each other's contact.
+                lock (fileLock)
+                {
+                    XDocument doc = XDocument.Load(@"E:\REST with Lati and Longi\details1.xml");
+                    // All seven children are written, as SendData1 reads each of them.
+                    XElement newEle = new XElement("Details",
+                                new XElement("Firstname", data.Firstname),
+                                new XElement("Lastname", data.Lastname),
+                                new XElement("Email", data.Email),
+                                new XElement("Mobile", data.Mobile),
+                                new XElement("Location", data.Location),
+                                new XElement("Lati", data.Lati),
+                                new XElement("Longi", data.Longi));
+                    doc.Element("DocumentElement").Add(newEle);
+                    doc.Save(@"E:\REST with Lati and Longi\details1.xml");
+                }
                 // The response is whatever SendData1 reads after the save.
                 details[] a = SendData1();
                 return a;
@@ -43,7 +51,9 @@ UriTemplate = "getdata1/")]
         {
             try
             {
-                XDocument doc = XDocument.Load(@"E:\REST with Lati and Longi\details1.xml");
+                XDocument doc;
+                lock (fileLock)
+                    doc = XDocument.Load(@"E:\REST with Lati and Longi\details1.xml");
                 // Every Details element under any DocumentElement is taken, at any depth, in
                 // document order.
                 var elements = from result in doc.Descendants("DocumentElement").Descendants("Details")

@@ -57,11 +57,10 @@ namespace RestTutorial
         {
             client.Headers[HttpRequestHeader.ContentType] = "application/json";
             string json = client.UploadString(BaseAddress + "update/", "PUT",
-                "{\"Firstname\":\"Lena\",\"Lastname\":\"Ivanova\",\"Email\":\"lena@example.org\",\"Mobile\":5550101}");
+                "{\"Firstname\":\"Lena\",\"Lastname\":\"Ivanova\",\"Email\":\"lena@example.org\",\"Mobile\":5550101,\"Location\":\"Riga\",\"Lati\":56.9496,\"Longi\":24.1052}");
             Assert.Equal(client.DownloadString(BaseAddress + "getdata1/"), json);
-            string saved = File.ReadAllText(Path.Combine(dir, "E:/Tutorial/details.xml"));
-            Assert.Contains("<Firstname>Asha</Firstname>", saved);
-            Assert.Contains("<Details>\n    <Firstname>Lena</Firstname>\n    <Lastname>Ivanova</Lastname>\n    <Email>lena@example.org</Email>\n    <Mobile>5550101</Mobile>\n  </Details>", saved.Replace("\r", ""));
+            Assert.StartsWith("[{\"Email\":\"asha.rao@example.com\"", json);
+            Assert.EndsWith("{\"Email\":\"lena@example.org\",\"Firstname\":\"Lena\",\"Lastname\":\"Ivanova\",\"Lati\":56.9496,\"Location\":\"Riga\",\"Longi\":24.1052,\"Mobile\":5550101}]", json);
         }
 
         [Fact]

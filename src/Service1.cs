@@ -36,8 +36,7 @@ UriTemplate = "update/")]
                     doc.Save(@"E:\REST with Lati and Longi\details1.xml");
                 }
                 // The response is whatever SendData1 reads after the save.
-                details[] a = SendData1();
-                return a;
+                return SendData1();
             }
             catch (FaultException ex)
             {
